@@ -16,7 +16,7 @@ namespace GrowPackage
 		/// </summary>
 		public void setIsMute(bool flag)
 		{
-			AudioService.instance.SetMuteMode (flag);
+			AudioService.Instance.SetMuteMode (flag);
 			SaveWrapper.setBool (GrowSaveKey._SOUND_MUTE_SETTING, flag);
 			_notify ();
 		}
