@@ -312,7 +312,7 @@ namespace GrowPackage
 
 			GrowMasterService.DegreeMaster dm = GrowMasterService.Instance.getDegreeMasterFromId(degree_id);
 
-			degreeTextUI.text = string.Empty;
+			degreeTextUI.text = dm == null ? string.Empty : dm.title;
 
 		}
 
