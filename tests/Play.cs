@@ -19,13 +19,15 @@ public abstract class Play {
 	protected Play() {
 		Console.SetOut(printed);
 		Host.OpenPrefs(null);
+		LocalPushWrapper.scheduled.Clear();
+		AudioService.Instance.SetMuteMode(false);
 	}
 
 	/// <summary>
 	/// Saves the start time as an earlier run would have left it, days ago.
 	/// </summary>
 	protected static void bornDaysAgo(double days) {
-		SaveWrapper.setString(GrowSaveKey.START_TIME, DateUtil.toBinaryStr(DateUtil.getNow().AddDays(-days)));
+		stamp(GrowSaveKey.START_TIME, days);
 	}
 
 	protected void start() {
@@ -36,6 +38,23 @@ public abstract class Play {
 		foreach (string c in commands) {
 			game.Do(c);
 		}
+	}
+
+	/// <summary>
+	/// Lets time run until the screen shows text, at most max seconds; the screen then.
+	/// </summary>
+	protected string waitFor(string text, float max = 15f) {
+		string s = screen();
+		for (float t = 0f; !s.Contains(text) && t < max; t += 0.1f) {
+			game.Wait(0.1f);
+			s = screen();
+		}
+		Assert.Contains(text, s);
+		return s;
+	}
+
+	protected static void stamp(string key, double daysAgo) {
+		SaveWrapper.setString(key, DateUtil.toBinaryStr(DateUtil.getNow().AddDays(-daysAgo)));
 	}
 
 	/// <summary>
