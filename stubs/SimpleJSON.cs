@@ -1,6 +1,5 @@
 // Stand-in for the SimpleJSON library: the members the game's scripts call, handing on to
 // System.Text.Json. Not the library itself.
-using System.Linq;
 using System.Text.Json;
 
 namespace SimpleJSON {
@@ -28,10 +27,7 @@ namespace SimpleJSON {
 		}
 
 		public int Count {
-			get {
-				return element.ValueKind == JsonValueKind.Array ? element.GetArrayLength()
-					: element.ValueKind == JsonValueKind.Object ? element.EnumerateObject().Count() : 0;
-			}
+			get { return element.ValueKind == JsonValueKind.Array ? element.GetArrayLength() : 0; }
 		}
 
 		public string Value {
