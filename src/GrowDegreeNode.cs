@@ -43,9 +43,12 @@ namespace GrowPackage {
 
 		/// <summary>
 		/// Flips the check first, then saves from the new state: selecting stores this id as the
-		/// chosen title, deselecting clears the choice.
+		/// chosen title, deselecting clears the choice. A title not yet earned can't be chosen.
 		/// </summary>
 		public void onClickToggle() {
+			if ( !SaveWrapper.getBool( GrowSaveKey._DEGREE_ID_ + degreeMaster.id ) ) {
+				return;
+			}
 			_toggle();
 			if ( _isSelected() ) {
 				SaveWrapper.setString( GrowSaveKey.DEGREE_SETTING, degreeMaster.id );

@@ -170,6 +170,8 @@ public class JobTests : Play {
 		Assert.Contains("DegreeNode(Clone)/Title: 初次喂食", s);
 		Assert.Contains("DegreeNode(Clone)/Description: (第一次给它喂食)", s);
 		Assert.Contains("DegreeNode(Clone)/Title: ???", s);
+		run("tap Toggle 2");
+		Assert.Equal("", SaveWrapper.getString(GrowSaveKey.DEGREE_SETTING));
 		run("tap Toggle");
 		Assert.Contains("DegreeText: 初次喂食", screen());
 		run("tap Toggle");
