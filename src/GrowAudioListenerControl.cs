@@ -3,23 +3,23 @@ using Tack;
 
 namespace GrowPackage {
 	public class GrowAudioListenerControl: MonoBehaviour {
-		AudioListener auidoListener;
+		AudioListener audioListener;
 
 		void Awake() {
-			auidoListener = GetComponent<AudioListener>();
+			audioListener = GetComponent<AudioListener>();
 			// Mute state is applied once here and again whenever "onChangeGrowSetting" is posted.
 			if ( SingletonMonoBehaviour<GrowSettingManager>.Instance.isMute() ) {
-				auidoListener.enabled = false;
+				audioListener.enabled = false;
 			}
 			NotificationCenter.DefaultCenter.AddObserver( this, "onChangeGrowSetting" );
 		}
 
 		void onChangeGrowSetting() {
-			auidoListener = GetComponent<AudioListener>();
+			audioListener = GetComponent<AudioListener>();
 			// Re-enables first so that unmuting turns the listener back on.
-			auidoListener.enabled = true;
+			audioListener.enabled = true;
 			if ( SingletonMonoBehaviour<GrowSettingManager>.Instance.isMute() ) {
-				auidoListener.enabled = false;
+				audioListener.enabled = false;
 			}
 		}
 	}

@@ -9,7 +9,7 @@ namespace GrowPackage {
 		public static string SHARE_MESSAGE = "大象养成中。";
 		public static string SHARE_URL = "https://share.example/app";
 		public static string IOS_APP_ID = "YOUR_IOS_APP_ID";
-		public static string ANDROIND_APP_ID = "YOUR_ANDROID_APP_ID";
+		public static string ANDROID_APP_ID = "YOUR_ANDROID_APP_ID";
 
 		public static string DEFAULT_NAME = "你的象儿子";
 		/// <summary>
@@ -44,7 +44,7 @@ namespace GrowPackage {
 		/// <summary>
 		/// Built from the Android app id at class initialisation.
 		/// </summary>
-		public static string STORE_URL = "https://play.google.com/store/apps/details?id=" + ANDROIND_APP_ID;
+		public static string STORE_URL = "https://play.google.com/store/apps/details?id=" + ANDROID_APP_ID;
 
 	}
 
