@@ -12,7 +12,7 @@ namespace GrowPackage {
 		string SUPPORTER_OBJECT_NAME = "AreaSizeSupporter";
 	
 		void Awake() {
-			area = GameObject.FindWithTag("AreaSizeSupporter");
+			area = GameObject.FindWithTag(SUPPORTER_OBJECT_NAME);
 		}
 
 		public Vector3 getAreaMax() {
@@ -20,7 +20,7 @@ namespace GrowPackage {
 			// If the area object is missing, the lookup is retried for the next call but this call
 			// returns Vector3.zero, so min and max both collapse to the origin.
 			if( area == null ) {
-				area = GameObject.FindWithTag("AreaSizeSupporter");
+				area = GameObject.FindWithTag(SUPPORTER_OBJECT_NAME);
 				return Vector3.zero;
 			}
 
@@ -36,7 +36,7 @@ namespace GrowPackage {
 		public Vector3 getAreaMin() {
 
 			if( area == null ) { 
-				area = GameObject.FindWithTag("AreaSizeSupporter");
+				area = GameObject.FindWithTag(SUPPORTER_OBJECT_NAME);
 				return Vector3.zero;
 			}
 

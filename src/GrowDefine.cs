@@ -22,14 +22,14 @@ namespace GrowPackage {
 		/// </summary>
 		public static float SIZE_MAX = 6000f;
 		public static float SIZE_MIN = 1500f;
-		public static float SIZE_SPAN = 365f * 86400f;
+		public static float SIZE_SPAN = 365f * ONEDAY_TIME;
 		public static string SIZE_UNIT = "kg";
 
 		/// <summary>
 		/// Fullness and cleanliness each run over five days.
 		/// </summary>
-		public static float FULLNESS_SPAN = 5f * 86400f;
-		public static float CLEANESS_SPAN = 5f * 86400f;
+		public static float FULLNESS_SPAN = 5f * ONEDAY_TIME;
+		public static float CLEANESS_SPAN = 5f * ONEDAY_TIME;
 		
 		/// <summary>
 		/// Range of the model's visual scale.
