@@ -89,8 +89,7 @@ namespace GrowPackage {
 
 		GameObject _instantiate() {
 			GameObject prefab = Resources.Load<GameObject>("UIs/DialogView");
-			GameObject o = (GameObject)Instantiate(prefab);
-			return o;
+			return Instantiate(prefab);
 		}
 
 		void _check() {

@@ -23,7 +23,7 @@ namespace GrowPackage {
 			GameObject prefab = _getPrefab();
 			// Food is launched from the camera forward at 5 units per second; the prefab needs a
 			// Rigidbody.
-			GameObject o = Instantiate( prefab, Camera.main.transform.position, prefab.transform.rotation ) as GameObject;
+			GameObject o = Instantiate( prefab, Camera.main.transform.position, prefab.transform.rotation );
 			Rigidbody r = o.GetComponent<Rigidbody>();
 			r.velocity = Camera.main.transform.forward * 5f;
 			foods.Add(o);
@@ -42,8 +42,7 @@ namespace GrowPackage {
 
 		GameObject _getMostNearFood( Vector3 position ) {
 
-			GameObject targetFood = foods[0];
-			return targetFood;
+			return foods[0];
 		}
 
 		GameObject _getPrefab() {

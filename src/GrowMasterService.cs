@@ -29,9 +29,7 @@ namespace GrowPackage {
 		void _initDegreeMasterList() {
 
 			// Expects a JSON array of objects with id, title, value, description and type.
-			TextAsset tmp = Resources.Load<TextAsset>("Jsons/degree_master");
-			string jstr = tmp.text;
-			JSONNode j = JSON.Parse(jstr);
+			JSONNode j = JSON.Parse(Resources.Load<TextAsset>("Jsons/degree_master").text);
 			for (int i=0; i<j.Count; i++) {
 
 				DegreeMaster t = new DegreeMaster();

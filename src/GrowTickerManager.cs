@@ -82,9 +82,7 @@ namespace GrowPackage
 		GameObject _instantiate()
 		{
 			GameObject prefab = Resources.Load<GameObject> ("UIs/TickerButton");
-			GameObject obj = Instantiate (prefab) as GameObject;
-
-			return obj;
+			return Instantiate (prefab);
 		}
 
 		/// <summary>
