@@ -66,9 +66,9 @@ namespace GrowPackage {
 				SaveWrapper.setInt( GrowSaveKey.CONTINUE_FOOD_DAYS_COUNT, continueDays );
 				SaveWrapper.setInt( GrowSaveKey.LAST_FOOD_DAYS, days );
 				
-				List<GrowMasterService.DegreeMaster> list2 = degreeMasterList.Where(
+				List<GrowMasterService.DegreeMaster> continueList = degreeMasterList.Where(
 					d => d.type == GrowMasterService.DegreeMaster.TYPE.CONTINUE ).ToList();
-				foreach ( GrowMasterService.DegreeMaster m in list2 ) {
+				foreach ( GrowMasterService.DegreeMaster m in continueList ) {
 
 					_check( m, continueDays );
 

@@ -146,8 +146,8 @@ namespace GrowPackage
 		{
 			float max  = GrowDefine.SIZE_MAX;
 			float min  = GrowDefine.SIZE_MIN;
-			float gtm  = GrowDefine.SIZE_SPAN;
-			float slope = (max-min) / gtm;
+			float span = GrowDefine.SIZE_SPAN;
+			float slope = (max-min) / span;
 			float life = _getLifeTimeSaved ();
 			float k = life * slope;
 			float size = k + min;
@@ -163,8 +163,8 @@ namespace GrowPackage
 		{
 			float max  = GrowDefine.SCALE_MAX;
 			float min  = GrowDefine.SCALE_MIN;
-			float gtm  = GrowDefine.SIZE_SPAN;
-			float slope = (max-min) / gtm;
+			float span = GrowDefine.SIZE_SPAN;
+			float slope = (max-min) / span;
 			float life = _getLifeTimeSaved ();
 			float k = life * slope;
 			float scale = k + min;
@@ -181,8 +181,8 @@ namespace GrowPackage
 		{
 			float max  = 100;
 			float min  = 0;
-			float gtm  = GrowDefine.FULLNESS_SPAN;
-			float slope = (max-min) / gtm;
+			float span = GrowDefine.FULLNESS_SPAN;
+			float slope = (max-min) / span;
 			float value  = _getLastFullnessSaved ();
 			float passed = _getPassedTimeLastFullnessSaved ();
 			float k = passed * slope;
@@ -196,8 +196,8 @@ namespace GrowPackage
 		{
 			float max  = 100;
 			float min  = 0;
-			float gtm  = GrowDefine.CLEANESS_SPAN;
-			float slope = (max-min) / gtm;
+			float span = GrowDefine.CLEANESS_SPAN;
+			float slope = (max-min) / span;
 			float value  = _getLastCleanessSaved ();
 			float passed = _getPassedTimeLastCleanessSaved ();
 			float k = passed * slope;

@@ -65,16 +65,16 @@ namespace GrowPackage
 		/// </summary>
 		static int _makeMinutes(float current, float base_time, float timing)
 		{
-			float base_time_minute = base_time / 100.0f;
+			float seconds_per_point = base_time / 100.0f;
 			float dif = current - timing;
 
 			if (dif <= 0) {
 				return 0;
 			}
 
-			float callaspe_minute = (dif * base_time_minute) / 60.0f;
+			float elapse_minute = (dif * seconds_per_point) / 60.0f;
 
-			return Mathf.FloorToInt (callaspe_minute);
+			return Mathf.FloorToInt (elapse_minute);
 		}
 	}
 }
