@@ -8,7 +8,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// One test a job of shared/JOBS.md, played as a player would.
+/// One test for each thing the player does, played as a player would.
 /// </summary>
 public class JobTests : Play {
 
